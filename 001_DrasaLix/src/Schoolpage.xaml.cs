@@ -1,3 +1,4 @@
+using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using System;
 using Xamarin.Forms;
@@ -21,7 +22,7 @@ namespace DrasaLix
         public Schoolpage()
         {
             InitializeComponent();
-         
+            CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
 
         }
 

@@ -123,6 +123,14 @@ namespace DrasaLix.Tests
         }
 
         [Fact]
+        public void LostConnectionWarnsAndARegainedOneShowsNothing()
+        {
+            var output = Run(0, "tap", "offline", "online");
+
+            Assert.Single(output, line => line == "alert: Warning Message: Please check your Internet connection");
+        }
+
+        [Fact]
         public void GoingToTheBackgroundClosesTheApp()
         {
             var output = Run(0, "tap", "home", "open " + Portal + "b.aspx");
