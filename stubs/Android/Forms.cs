@@ -97,6 +97,7 @@ namespace Xamarin.Forms.Platform.Android
         internal FormsWebView(WebView view)
         {
             this.view = view;
+            void loadSource() => Open(((UrlWebViewSource)view.Source).Url);
             Controller.GoBackRequested += (sender, e) =>
             {
                 history.RemoveAt(history.Count - 1);
@@ -111,10 +112,10 @@ namespace Xamarin.Forms.Platform.Android
                 Looper.Main.Post(() =>
                 {
                     loadPending = false;
-                    Open(((UrlWebViewSource)view.Source).Url);
+                    loadSource();
                 });
             };
-            Open(((UrlWebViewSource)view.Source).Url);
+            loadSource();
         }
 
         internal void Open(string url)
