@@ -173,10 +173,8 @@ namespace DrasaLix
                     try
                     {
                         string playerID = "";
-                        Uri url_1 = new Uri("https://staff.school.example/School/PageContent/PlayerIdSave.aspx?Id=" + token_id + "&playerId=" + playerID);
-                        Browser.Source = url_1;
 
-                        // Always true, so the device id is what the last Source assignment sends.
+                        // Always true, so the device id is always sent.
                         if (playerID == "")
                         {
                             playerID = _variablePlayerIdIOS;
