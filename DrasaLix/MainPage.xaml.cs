@@ -46,7 +46,6 @@ namespace DrasaLix
 
         void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            Page newPage = new Page();
             if (tapCount == 0)
             {
                 Navigation.PushAsync(new Schoolpage());

@@ -137,7 +137,7 @@ namespace DrasaLix
                 // Removes the page address and "?Stdregno=", leaving the registration number:
                 // ".../StudentIndexapp.aspx?Stdregno=123" gives "123". A different host or extra
                 // query parameters stay in the value.
-                string token_id = e.Url.ToString().Replace("https://school.example/School/Student_app/StudentIndexapp.aspx", "").Replace("https://school.example/School/Student_app/StudentIndexapp.aspx", "").Replace("?Stdregno=", "");
+                string token_id = e.Url.Replace("https://school.example/School/Student_app/StudentIndexapp.aspx", "").Replace("?Stdregno=", "");
                 // An empty value means the URL carried no number, so nothing is sent.
                 if (token_id != "")
                 {
@@ -167,7 +167,7 @@ namespace DrasaLix
                 _variableIsAppStart = 1;
                 // Same stripping for the student and staff dashboard hosts:
                 // ".../DashBoard.aspx?Id=45" gives "45".
-                string token_id = e.Url.ToString().Replace("https://school.example/School/PageContent/DashBoard.aspx", "").Replace("https://school.example/School/PageContent/DashBoard.aspx", "").Replace("https://staff.school.example/School/PageContent/DashBoard.aspx", "").Replace("https://staff.school.example/School/PageContent/DashBoard.aspx", "").Replace("?Id=", "");
+                string token_id = e.Url.Replace("https://school.example/School/PageContent/DashBoard.aspx", "").Replace("https://staff.school.example/School/PageContent/DashBoard.aspx", "").Replace("?Id=", "");
                 if (token_id != "")
                 {
                     try
