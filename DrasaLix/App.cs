@@ -28,7 +28,7 @@ namespace DrasaLix
 
         private void getID(String playerID, String pushToken)
         {
-            Schoolpage._variablePlayerIdIOS = playerID;
+            Schoolpage._variablePlayerId = playerID;
 
         }
 

@@ -14,7 +14,7 @@ namespace DrasaLix
         /// Set by App at startup to the device id and sent as playerId when the portal reports a
         /// login.
         /// </summary>
-        public static string _variablePlayerIdIOS;
+        public static string _variablePlayerId;
         public static int _variableIsAppStart = 0;
         public static string _variableFilePath;
         public static Action BackPressed;
@@ -148,7 +148,7 @@ namespace DrasaLix
                         // playerID is always empty at this point, so the device id is always sent.
                         if (playerID == "")
                         {
-                            playerID = _variablePlayerIdIOS;
+                            playerID = _variablePlayerId;
                             Uri url = new Uri("https://school.example/School/Student_app/PlayerIdSave.aspx?stdregno=" + token_id + "&playerId=" + playerID);
                             // The save page does not match any check above, so it loads inside the
                             // web view.
@@ -177,7 +177,7 @@ namespace DrasaLix
                         // Always true, so the device id is always sent.
                         if (playerID == "")
                         {
-                            playerID = _variablePlayerIdIOS;
+                            playerID = _variablePlayerId;
                             Uri url = new Uri("https://staff.school.example/School/PageContent/PlayerIdSave.aspx?Id=" + token_id + "&playerId=" + playerID);
                             Browser.Source = url;
                         }

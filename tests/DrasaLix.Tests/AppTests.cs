@@ -44,7 +44,7 @@ namespace DrasaLix.Tests
             Assert.Contains("screen: MainPage", output);
             Assert.Contains("push: YOUR_ONESIGNAL_APP_ID external user id " + DeviceId, output);
             Assert.IsType<MainPage>(Navigation.RootPage);
-            Assert.Equal(DeviceId, Schoolpage._variablePlayerIdIOS);
+            Assert.Equal(DeviceId, Schoolpage._variablePlayerId);
         }
 
         [Fact]
